@@ -8,7 +8,8 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
-using Lib_FtpClient;
+using PELVENO.tools.Lib.FtpClient;
+using CALRIVEX.control.Lib.ASC970ServerInfo;
 using CALRIVEX.Lib.WriteLog;
 
 namespace PELVENO.tools.GUI.ServerStatusMonitor
@@ -41,7 +42,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         XMLServerInfo               m_SecondarySvr;
         private CultureInfo         currentCultureInfo;
         
-        private IContainer components;
+        private IContainer components = null;
         private MenuStrip mainMenuStrip;
         private ToolStripMenuItem unitToolStripMenuItem;
         private ToolStripMenuItem menuUnitUpdtUnitList;
@@ -314,7 +315,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                     m_log.OutputLog("[MainForm]initializeUnitList " 
                                 + m_SecondarySvr.IpAddr + ": [LatestCheck.OLD] Update unit list.", LogLevel.INFO);
 
-                    ResultDat resultDat = m_SecondarySvr.getStructureList();
+                    ResultData resultDat = m_SecondarySvr.getStructureList();
                     if ( resultDat.XmlData != null)
                     {
                         m_log.OutputLog("[MainForm]initializeUnitList "+m_SecondarySvr.IpAddr+": XML::"+resultDat.XmlData, LogLevel.INFO);
@@ -339,7 +340,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             {
                 m_log.OutputLog("[MainForm]initializeUnitList " + m_PrimarySvr.IpAddr + ": [LatestCheck.OLD] Update unit list.", LogLevel.INFO);
 
-                ResultDat resultDat = m_PrimarySvr.getStructureList();
+                ResultData resultDat = m_PrimarySvr.getStructureList();
                 if ( resultDat.XmlData != null)
                 {
                     m_log.OutputLog("[MainForm]initializeUnitList "+m_PrimarySvr.IpAddr+": XML::"+resultDat.XmlData, LogLevel.INFO);
