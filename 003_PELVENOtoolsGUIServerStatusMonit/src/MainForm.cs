@@ -672,6 +672,9 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                     if ( updateStatusthread == null)
                     {
                         updateStatusthread = new Thread(new ThreadStart(UpdateStatusLoop));
+                        // Mono's Application.Exit raises no FormClosed, so the thread must not keep the
+                        // process alive after Unit > Exit.
+                        updateStatusthread.IsBackground = true;
                         // Gives the worker the same UI culture as the form, so strings it reads
                         // from resources match the window.
                         if (currentCultureInfo != null)
@@ -1024,6 +1027,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             resources.ApplyResources(this.unitStausGrid, "unitStausGrid");
             this.unitStausGrid.BackgroundImage = null;
             this.unitStausGrid.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.unitStausGrid.ContextMenuStrip = this.contextMenuStrip1;
             this.unitStausGrid.Font = null;
             this.unitStausGrid.Name = "unitStausGrid";
             this.unitStausGrid.RowTemplate.Height = 21;
