@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -10,7 +9,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
     /// </summary>
     public class AboutForm : Form
     {
-        private IContainer components = null;
         private Label labelProductName;
         private Label labelVersion;
         private Button buttonOK;
@@ -27,15 +25,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private void buttonOK_Click(object sender, EventArgs e)
         {
             this.Close();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #region Windows フォーム デザイナで生成されたコード

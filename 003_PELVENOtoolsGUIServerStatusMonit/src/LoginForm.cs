@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace PELVENO.tools.GUI.ServerStatusMonitor
@@ -12,7 +11,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
     {
         private MainForm m_parent;
 
-        private IContainer components = null;
         private Label labelUserID;
         private TextBox textBoxUserID;
         private Label labelPassword;
@@ -61,15 +59,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         {
             m_parent.bLoginCancel = true;
             this.Close();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #region Windows フォーム デザイナで生成されたコード

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -15,7 +14,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
     {
         private MainForm m_parent;
 
-        private IContainer components = null;
         private Label labelMainIPA;
         private TextBox textBoxMainIPA;
         private Label labelBackupIPA;
@@ -86,15 +84,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private void buttonCancel_Click(object sender, EventArgs e)
         {
             this.Close();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #region Windows フォーム デザイナで生成されたコード

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace PELVENO.tools.GUI.ServerStatusMonitor
@@ -13,7 +12,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private MainForm m_parent;
         private CUnitInfo m_unitInfo;
 
-        private IContainer components = null;
         private Label labelUnitIDTitle;
         private Label labelUnitID;
         private Label labelUnitNameTitle;
@@ -74,15 +72,6 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private void buttonCancel_Click(object sender, EventArgs e)
         {
             this.Close();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #region Windows フォーム デザイナで生成されたコード
