@@ -42,7 +42,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         XMLServerInfo               m_SecondarySvr;
         private CultureInfo         currentCultureInfo;
         
-        private IContainer components = null;
+        private IContainer components;
         private MenuStrip mainMenuStrip;
         private ToolStripMenuItem unitToolStripMenuItem;
         private ToolStripMenuItem menuUnitUpdtUnitList;
