@@ -52,11 +52,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 			servererr = -12,
 			mismatcherr = -13,
 			formaterr = -14,
-			/// <summary>
-			/// Positive, unlike the other error codes, so callers that test for a negative result
-			/// will not see this as an error.
-			/// </summary>
-			othererr = 15,
+			othererr = -15,
 		}
 
 		private String _serverip;
@@ -271,7 +267,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 				//ファイル受信
 				try
 				{
-					ns.Read(buffer, 0, TYPESIZE);
+					buffer = readBytes(ns, TYPESIZE);
 					String resHeader = System.Text.Encoding.UTF8.GetString(buffer);
 					if (!resHeader.Equals(resMessage))
 					{
@@ -280,18 +276,18 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 					}
 					else
 					{
-						ns.Read(buffer, 0, TYPESIZE);   //受信電文長
+						buffer = readBytes(ns, TYPESIZE);   //受信電文長
 						String Length = System.Text.Encoding.UTF8.GetString(buffer);
 						Int32 recLength = System.Convert.ToInt32(Length, 16);
 
-						ns.Read(buffer, 0, TYPESIZE);   //パラメータ
+						buffer = readBytes(ns, TYPESIZE);   //パラメータ
 						String paramName = System.Text.Encoding.UTF8.GetString(buffer);
 
 						String paramValue = null;
 						//異常コード取得
 						if (paramName.Equals(PARAM1))
 						{
-							ns.Read(buffer, 0, TYPESIZE);   //取得コード長
+							buffer = readBytes(ns, TYPESIZE);   //取得コード長
 							paramValue = System.Text.Encoding.UTF8.GetString(buffer);  //取得コード
 							// The code's length field is hex, and the code itself is parsed as hex
 							// as well.
@@ -320,13 +316,13 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 							return ((Int32)RETCODE.servererr);      //サーバ処理失敗（主に通信異常）
 						}
 						//画像データの取得
-						ns.Read(buffer, 0, TYPESIZE);   //パラメータ
+						buffer = readBytes(ns, TYPESIZE);   //パラメータ
 						paramName = System.Text.Encoding.UTF8.GetString(buffer);
 
 						//画像データ取得
 						if (paramName.Equals(PARAM4))
 						{
-							ns.Read(buffer, 0, TYPESIZE);   //取得コード長
+							buffer = readBytes(ns, TYPESIZE);   //取得コード長
 							paramValue = System.Text.Encoding.UTF8.GetString(buffer);
 							Int32 dataLength = System.Convert.ToInt32(paramValue, 16);
 							Int32 totalSize = 0;
@@ -339,10 +335,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 							{
 								while (totalSize < dataLength)
 								{
-									// Reads up to RSIZE bytes regardless of how many remain, so
-									// any bytes the server sends after dataLength are also written
-									// to the file.
-									size = ns.Read(buf, 0, RSIZE);
+									size = ns.Read(buf, 0, Math.Min(RSIZE, dataLength - totalSize));
 									if (size <= 0)
 									{
 										throw new EndOfStreamException();
@@ -585,10 +578,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 				//情報受信
 				try
 				{
-					// This single Read assumes all 8 header characters arrive at once; a short
-					// read leaves the rest of the buffer as NUL characters, and the comparison
-					// then fails.
-					sr.Read(buffer, 0, TYPESIZE);
+					sr.ReadBlock(buffer, 0, TYPESIZE);
 					String resHeader = new String(buffer);
 					if (!resHeader.Equals(resMessage))
 					{
@@ -598,7 +588,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 					}
 					else
 					{
-						sr.Read(buffer, 0, TYPESIZE);   //受信電文長
+						sr.ReadBlock(buffer, 0, TYPESIZE);   //受信電文長
 						String Length = new String(buffer);
 						// The body length is hex and counts characters as decoded by the UTF-8
 						// reader, not bytes.

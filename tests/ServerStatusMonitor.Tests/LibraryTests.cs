@@ -57,6 +57,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
             Assert.Equal(0, serverInfo.getMapImage(3, file));
             Assert.Equal(image, File.ReadAllBytes(file));
             Assert.Equal(-12, serverInfo.getMapImage(4, file));
+            Assert.Equal(-15, serverInfo.getMapImage(3, ""));   // an unexpected exception is an error too
         }
 
         [Fact]
