@@ -211,8 +211,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             }
             else
             {
-                // A missing backup temp file adds the message but leaves _backupErrState as it
-                // was, so this branch alone does not make the method return false.
+                this._backupErrState = -1;
                 strRet += Properties.Message.msg_0003_string;
                 m_log.OutputLog("[CunitInfo]SwOverUnit upload error. id:" + this._unitId + " ipa:" + this._backupIPA, LogLevel.ERROR);
             }
@@ -228,8 +227,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             {
             }
 
-            // Success requires both error states to be non-negative. The states can also come from
-            // the previous poll when a temp file was missing.
+            // Success requires both error states to be non-negative.
             if (this._mainErrState < 0 || this._backupErrState < 0)
             {
                 errMessage = strRet;
@@ -316,9 +314,8 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             string strStatus;
             using (FileStream fs = new FileStream(statFilePath, FileMode.Open))
             {
-                // Code page 932 must match the encoding the controllers write. WriteMpuStatusFile
-                // uses the StreamWriter default instead, so non-ASCII text can change on a round
-                // trip.
+                // Code page 932 must match the encoding the controllers write; WriteMpuStatusFile
+                // writes it back the same way.
                 using (StreamReader sr = new StreamReader(fs, System.Text.Encoding.GetEncoding(932)))
                 {
                     try
@@ -346,7 +343,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             // file. The temp files are deleted before each use, which avoids this.
             using (FileStream fs = new FileStream(statFilePath, FileMode.OpenOrCreate))
             {
-                using (StreamWriter sw = new StreamWriter(fs))
+                using (StreamWriter sw = new StreamWriter(fs, System.Text.Encoding.GetEncoding(932)))
                 {
                     try
                     {
@@ -472,12 +469,12 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             if (this._mainErrState >= 0)
             {
                 strVal = this.ReadMpuStatusFile(this._mainStatFile);
-                if (strVal.Length != 0)
+                // An empty file (null), or a line too short to hold char 3, gets no temp file.
+                if (strVal != null && strVal.Length >= 4)
                 {
                     // Layout of a state line: char 0 is the state letter, char 1 the error digit,
                     // char 2 the mode digit, and char 3 is dropped here and replaced by newStateA.
-                    // For "A01xREST" with newStateA "S" the result is "A01SREST". A line shorter
-                    // than 4 chars makes Substring throw, which is not caught in this method.
+                    // For "A01xREST" with newStateA "S" the result is "A01SREST".
                     strBuff1 = strVal.Substring(0, 3);
                     strBuff2 = strVal.Substring(4);
                     m_log.OutputLog("[CunitInfo]UpdateNextStatus id:" + this._unitId + " old-A: " + strVal, LogLevel.FUNCTION);
@@ -490,7 +487,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             if (this._backupErrState >= 0)
             {
                 strVal = this.ReadMpuStatusFile(this._backupStatFile);
-                if (strVal.Length != 0)
+                if (strVal != null && strVal.Length >= 4)
                 {
                     strBuff1 = strVal.Substring(0, 3);
                     strBuff2 = strVal.Substring(4);

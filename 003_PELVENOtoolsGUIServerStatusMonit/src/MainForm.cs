@@ -470,11 +470,13 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                             if (bStateProcEnd == true)  return;
 
                             curInfo.UpdateUnitState();
-                            UpdateGridData(curInfo);
+                            // The grid belongs to the UI thread. BeginInvoke does not wait for it,
+                            // because updtThreadStop joins this thread from the UI thread.
+                            BeginInvoke(new Action(() => UpdateGridData(curInfo)));
                         }
 
                         // 更新完了すると、なぜかセルの背景色が素になるため、NULLを入れて強制的に戻す。
-                        unitStausGrid.CurrentCell = null;
+                        BeginInvoke(new Action(() => unitStausGrid.CurrentCell = null));
                     }
                     else
                     {
@@ -792,6 +794,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                     updtThreadStart();
                 }
             }
+            switchoverForm.Dispose();
             }
             catch (Exception ex)
             {

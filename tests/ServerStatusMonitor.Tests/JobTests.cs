@@ -69,12 +69,16 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
             form.setLoginInfo(StandInServers.UserID, StandInServers.Password);
             Assert.Equal(0, form.initializeUnitList());
 
+            // The status thread must leave the grid to the UI thread.
+            Control.CheckForIllegalCrossThreadCalls = true;
             form.updtThreadStart();
             for (int i = 0; i < 100 && grid.Rows[1].Cells[3].ErrorText == ""; i++)
             {
                 Thread.Sleep(100);
+                Application.DoEvents();
             }
             form.updtThreadStop();
+            Control.CheckForIllegalCrossThreadCalls = false;
 
             Assert.Equal(new[] { Message.status_standby_string, Message.status_startup_string, Message.mode_manual_string },
                 new[] { Cell(grid, 0, 2), Cell(grid, 0, 3), Cell(grid, 0, 4) });
@@ -121,6 +125,21 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
             Assert.False(halfDown.SwOverUnit("S", "A", out errMessage));
             Assert.Equal(Message.msg_0003_string, errMessage);
             Assert.Equal("A01S", standIns.StateLine("2A"));
+
+            // An empty state line, or one too short for the request letter, is not switched and
+            // fails; polling goes on afterwards.
+            CUnitInfo emptyBackup = new CUnitInfo(3, "Lobby", standIns.Controller("3A", "A01N"), standIns.Controller("3B", ""));
+            emptyBackup.UpdateUnitState();
+            Assert.False(emptyBackup.SwOverUnit("S", "A", out errMessage));
+            Assert.Equal(Message.msg_0003_string, errMessage);
+
+            CUnitInfo shortMain = new CUnitInfo(4, "Hall", standIns.Controller("4A", "A01"), standIns.Controller("4B", "S01N"));
+            shortMain.UpdateUnitState();
+            Assert.False(shortMain.SwOverUnit("S", "A", out errMessage));
+            Assert.Equal(Message.msg_0002_string, errMessage);
+            standIns.Write("4A/mpustate.ini", "S01N\n");
+            shortMain.UpdateUnitState();
+            Assert.Equal(Message.status_standby_string, shortMain.GetMainState());
         }
     }
 }
