@@ -90,7 +90,16 @@ namespace PELVENO.tools.Lib.FtpClient
                 {
                     if (outputStream != null)
                     {
-                        outputStream.Close();
+                        // A failed final write fails the download, and the FTP stream and response
+                        // below are still closed.
+                        try
+                        {
+                            outputStream.Close();
+                        }
+                        catch (System.Exception)
+                        {
+                            bOK = false;
+                        }
                     }
                     if (ftpStream != null)
                     {
@@ -110,8 +119,8 @@ namespace PELVENO.tools.Lib.FtpClient
                 }
             }
 
-            // True means no exception was thrown while transferring, not that the server reported
-            // success.
+            // True means no exception was thrown while transferring or closing the local file, not
+            // that the server reported success.
             return bOK;
         }
 
@@ -161,8 +170,8 @@ namespace PELVENO.tools.Lib.FtpClient
                         ftpStream.Close();
                     }
                     // GetResponse is called only after the request stream is closed, because the
-                    // server's final reply for the upload arrives after the data; errors here are
-                    // swallowed and leave the previous status in place.
+                    // server's final reply for the upload arrives after the data; a rejection
+                    // there fails the upload.
                     response = (System.Net.FtpWebResponse)reqFTP.GetResponse();
                     if (response != null)
                     {
@@ -171,8 +180,10 @@ namespace PELVENO.tools.Lib.FtpClient
                         response.Close();
                     }
                 }
-                catch (System.Exception)
+                catch (System.Exception e)
                 {
+                    bOK = false;
+                    _lastStatusDesc = e.Message;
                 }
             }
 

@@ -95,7 +95,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
         }
 
         [Fact]
-        public void FtpClientFailsOnAWrongPassword()
+        public void FtpClientFailsOnAWrongPasswordOrAFullDisk()
         {
             string address = standIns.Controller("1A", "A01N");
             string local = standIns.Write("local/mpustate.ini", "S01N\n");
@@ -105,6 +105,11 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
             Assert.False(File.Exists(local + ".down"));
             Assert.False(ftpClient.UploadFile(local, "mpustate.ini"));
             Assert.Equal("A01N", standIns.StateLine("1A"));
+
+            string full = standIns.Controller("2A", "A01N", standIns.Write("fulldisk.py", StandInServers.FullDiskServer));
+            ftpClient = new FtpClientClass(full, "admin", "<ftp-password>");
+            Assert.False(ftpClient.UploadFile(local, "mpustate.ini"));
+            Assert.Contains("426", ftpClient.GetLastStatusDescription());
         }
     }
 }

@@ -53,13 +53,22 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
             return server;
         }
 
+        /// <summary>pyftpdlib with a full disk: it takes an upload's data, then rejects it in its final reply.</summary>
+        internal const string FullDiskServer =
+            "import pyftpdlib.__main__ as ftp, pyftpdlib.filesystems as fs\n"
+            + "class FullDisk(fs.AbstractedFS):\n"
+            + "    def open(self, filename, mode):\n"
+            + "        return open('/dev/full', mode, buffering=0) if 'w' in mode else fs.AbstractedFS.open(self, filename, mode)\n"
+            + "ftp.FTPHandler.abstracted_fs = FullDisk\n"
+            + "ftp.main()\n";
+
         /// <summary>A controller's FTP stand-in serving stateLine as mpustate.ini; returns "127.0.0.1:PORT".</summary>
-        internal string Controller(string name, string stateLine)
+        internal string Controller(string name, string stateLine, string server = "-m pyftpdlib")
         {
             Write(name + "/mpustate.ini", stateLine + "\n");
             int port = FreePort();
             Process ftp = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-                "-m pyftpdlib -i 127.0.0.1 -p " + port + " -u admin -P '<ftp-password>' -d " + Folder(name) + " -w")
+                server + " -i 127.0.0.1 -p " + port + " -u admin -P '<ftp-password>' -d " + Folder(name) + " -w")
                 { UseShellExecute = false, RedirectStandardError = true });
             ftp.BeginErrorReadLine();
             stoppers.Add(() => { ftp.Kill(); ftp.WaitForExit(); });
