@@ -15,4 +15,4 @@ done
 for port in 2121 2122 2123; do
     /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p $port -u admin -P '<ftp-password>' -d "$work/ftp/$port" -w &
 done
-MONO_IOMAP=all mono 003_PELVENOtoolsGUIServerStatusMonit/bin/Debug/net48/PELVENO.tools.GUI.ServerStatusMonitor.exe
+MONO_IOMAP=all mono PELVENO.tools.GUI.ServerStatusMonitor/bin/Debug/net48/PELVENO.tools.GUI.ServerStatusMonitor.exe
