@@ -179,14 +179,14 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 			String resmessage = CLMESSAGE + mapListName.ToString() + RESTAILMESSAGE;
 
 
-			String serchMessage = null;
+			String searchMessage = null;
 			switch (listname)
 			{
 				case (Int32)INFOLIST.unit:
 				case (Int32)INFOLIST.area:
 				case (Int32)INFOLIST.monitor:
 				case (Int32)INFOLIST.alarm:
-					serchMessage = composeTLV(message, _controllerid, _userid);
+					searchMessage = composeTLV(message, _controllerid, _userid);
 					break;
 				case (Int32)INFOLIST.map:
 				case (Int32)INFOLIST.camera:
@@ -197,7 +197,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 						rdata.ErrorCode = (Int32)RETCODE.paramerr;
 						return rdata;
 					}
-					serchMessage = composeTLV(message, _controllerid, _userid, sateliteid);
+					searchMessage = composeTLV(message, _controllerid, _userid, sateliteid);
 					break;
 				case (Int32)INFOLIST.sequence:
 					if ((sateliteid < (Int32)SEQUENCE.tourseq) || ((Int32)SEQUENCE.grouppreset < sateliteid))
@@ -205,13 +205,13 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 						rdata.ErrorCode = (Int32)RETCODE.paramerr;
 						return rdata;
 					}
-					serchMessage = composeTLV(message, _controllerid, _userid, sateliteid);
+					searchMessage = composeTLV(message, _controllerid, _userid, sateliteid);
 					break;
 				default:
 					rdata.ErrorCode = (Int32)RETCODE.paramerr;
 					return rdata;
 			}
-			message = serchMessage;
+			message = searchMessage;
 
 			// 結果を集計して返す
 			String resStr = null;
@@ -596,16 +596,16 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 						StringBuilder recBuilder = new StringBuilder();
 						char[] recBuf = new char[RSIZE];
 
-						Int32 size = 0, totalSzie = 0;
-						while (totalSzie < recLength)
+						Int32 size = 0, totalSize = 0;
+						while (totalSize < recLength)
 						{
-							size = sr.Read(recBuf, 0, Math.Min(RSIZE, recLength - totalSzie));
+							size = sr.Read(recBuf, 0, Math.Min(RSIZE, recLength - totalSize));
 							if (size <= 0)
 							{
 								throw new EndOfStreamException();
 							}
 							recBuilder.Append(recBuf, 0, size);
-							totalSzie += size;
+							totalSize += size;
 						}
 						String tlvMessage = recBuilder.ToString();
 

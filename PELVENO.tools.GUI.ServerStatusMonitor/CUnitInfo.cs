@@ -128,7 +128,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             return this._mainErrState;
         }
 
-        public int GetBackupErrStaet()
+        public int GetBackupErrState()
         {
             return this._backupErrState;
         }

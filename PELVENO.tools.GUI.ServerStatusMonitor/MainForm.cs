@@ -27,7 +27,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private DataGridViewCellStyle notfoundCellStyle;
         private DataGridViewCellStyle fatalerrCellStyle;
         private List <CUnitInfo>    unitInfoList;
-        private bool                bLoginFalg;
+        private bool                bLoginFlag;
         private bool                bStateProcEnd;
         private Thread              updateStatusthread;
         private int                 m_userid;
@@ -36,8 +36,8 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         public  bool                bLoginCancel;
         public  int                 m_upListInt;
         public  int                 m_upStateInt;
-        public  XMLServerInfo       m_ServeInfoA;
-        public XMLServerInfo        m_ServeInfoB;
+        public  XMLServerInfo       m_ServerInfoA;
+        public XMLServerInfo        m_ServerInfoB;
         XMLServerInfo               m_PrimarySvr;
         XMLServerInfo               m_SecondarySvr;
         private CultureInfo         currentCultureInfo;
@@ -52,7 +52,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private ToolStripMenuItem aboutToolStripMenuItem1;
         private StatusStrip mainStatusStrip;
         private Panel panel1;
-        private DataGridView unitStausGrid;
+        private DataGridView unitStatusGrid;
         private ToolStripMenuItem menuUnitSetup;
         private System.Windows.Forms.Timer timerUpdateUnitList;
         private ContextMenuStrip contextMenuStrip1;
@@ -108,7 +108,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
 
             unitInfoList     = new List<CUnitInfo>();
             bStateProcEnd   = false;
-            bLoginFalg      = false;
+            bLoginFlag      = false;
             updateStatusthread = null;
             
             defaultCellStyle = new DataGridViewCellStyle();
@@ -136,7 +136,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             }
         }
 
-        // unitStausGridの初期化
+        // unitStatusGridの初期化
         private void InitializeDGV()
         {
             m_log.OutputLog("[CALL]InitializeDGV", LogLevel.CALL);
@@ -173,60 +173,60 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             colmn5.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             colmn5.SortMode    = DataGridViewColumnSortMode.NotSortable;
 
-            unitStausGrid.Columns.Add(colmn1);
-            unitStausGrid.Columns.Add(colmn2);
-            unitStausGrid.Columns.Add(colmn3);
-            unitStausGrid.Columns.Add(colmn4);
-            unitStausGrid.Columns.Add(colmn5);
+            unitStatusGrid.Columns.Add(colmn1);
+            unitStatusGrid.Columns.Add(colmn2);
+            unitStatusGrid.Columns.Add(colmn3);
+            unitStatusGrid.Columns.Add(colmn4);
+            unitStatusGrid.Columns.Add(colmn5);
 
-            unitStausGrid.RowHeadersVisible = false;
-            unitStausGrid.AllowUserToResizeColumns  = false;
-            unitStausGrid.AllowUserToResizeRows     = false;
-            unitStausGrid.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            unitStausGrid.MultiSelect = false;
+            unitStatusGrid.RowHeadersVisible = false;
+            unitStatusGrid.AllowUserToResizeColumns  = false;
+            unitStatusGrid.AllowUserToResizeRows     = false;
+            unitStatusGrid.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            unitStatusGrid.MultiSelect = false;
 
             // Rowを設定
             for(int i = 0; i < 64; i++)
             {
                 // The grid always holds 64 rows. Units past the 64th are kept in unitInfoList but
                 // never displayed.
-                unitStausGrid.Rows.Add();
+                unitStatusGrid.Rows.Add();
             }
         }
 
-        // unitStausGridにデータをセット
+        // unitStatusGridにデータをセット
         private void FillDGV()
         {
             m_log.OutputLog("[CALL]FillDGV", LogLevel.CALL);
 
             // 全てのRowに対して繰り返す
-            for(int i = 0; i < unitStausGrid.Rows.Count; i++)
+            for(int i = 0; i < unitStatusGrid.Rows.Count; i++)
             {
                 // Rows with no matching unit are blanked, so a shorter new list leaves no stale
                 // entries.
                 if(i < unitInfoList.Count)
                 {
-                    unitStausGrid.Rows[i].Cells[0].Value = unitInfoList[i].GetUnitId();
-                    unitStausGrid.Rows[i].Cells[1].Value = unitInfoList[i]._unitName;
-                    unitStausGrid.Rows[i].Cells[1].ToolTipText = unitInfoList[i]._unitName;
-                    unitStausGrid.Rows[i].Cells[2].Value = unitInfoList[i].GetMainState();
+                    unitStatusGrid.Rows[i].Cells[0].Value = unitInfoList[i].GetUnitId();
+                    unitStatusGrid.Rows[i].Cells[1].Value = unitInfoList[i]._unitName;
+                    unitStatusGrid.Rows[i].Cells[1].ToolTipText = unitInfoList[i]._unitName;
+                    unitStatusGrid.Rows[i].Cells[2].Value = unitInfoList[i].GetMainState();
                     // The state colours are reset here; UpdateGridData sets them again on the next
                     // status pass.
-                    unitStausGrid.Rows[i].Cells[2].Style = defaultCellStyle;
-                    unitStausGrid.Rows[i].Cells[3].Value = unitInfoList[i].GetBackupState();
-                    unitStausGrid.Rows[i].Cells[3].Style = defaultCellStyle;
-                    unitStausGrid.Rows[i].Cells[4].Value = unitInfoList[i].GetOpeMode();
+                    unitStatusGrid.Rows[i].Cells[2].Style = defaultCellStyle;
+                    unitStatusGrid.Rows[i].Cells[3].Value = unitInfoList[i].GetBackupState();
+                    unitStatusGrid.Rows[i].Cells[3].Style = defaultCellStyle;
+                    unitStatusGrid.Rows[i].Cells[4].Value = unitInfoList[i].GetOpeMode();
                 }
                 else
                 {
-                    unitStausGrid.Rows[i].Cells[0].Value = "";
-                    unitStausGrid.Rows[i].Cells[1].Value = "";
-                    unitStausGrid.Rows[i].Cells[1].ToolTipText = "";
-                    unitStausGrid.Rows[i].Cells[2].Value = "";
-                    unitStausGrid.Rows[i].Cells[2].Style = defaultCellStyle;
-                    unitStausGrid.Rows[i].Cells[3].Value = "";
-                    unitStausGrid.Rows[i].Cells[3].Style = defaultCellStyle;
-                    unitStausGrid.Rows[i].Cells[4].Value = "";
+                    unitStatusGrid.Rows[i].Cells[0].Value = "";
+                    unitStatusGrid.Rows[i].Cells[1].Value = "";
+                    unitStatusGrid.Rows[i].Cells[1].ToolTipText = "";
+                    unitStatusGrid.Rows[i].Cells[2].Value = "";
+                    unitStatusGrid.Rows[i].Cells[2].Style = defaultCellStyle;
+                    unitStatusGrid.Rows[i].Cells[3].Value = "";
+                    unitStatusGrid.Rows[i].Cells[3].Style = defaultCellStyle;
+                    unitStatusGrid.Rows[i].Cells[4].Value = "";
                 }
             }
         }
@@ -251,30 +251,30 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             // The server objects are rebuilt and the order reset to A primary whenever the user is
             // not logged in, so new addresses or credentials take effect. Once logged in, the
             // existing objects and any swapped order are kept.
-            if ( m_ServeInfoA == null || bLoginFalg != true)
+            if ( m_ServerInfoA == null || bLoginFlag != true)
             {
-                m_ServeInfoA = new XMLServerInfo();
-                m_ServeInfoA.IpAddr     = Properties.Settings.Default.MainIPA;
-                m_ServeInfoA.PortNo     = 9090;
-                m_ServeInfoA.UserID     = m_userid;
-                m_ServeInfoA.Password   = m_password;
-                m_ServeInfoA.makePathXMLFiles();
+                m_ServerInfoA = new XMLServerInfo();
+                m_ServerInfoA.IpAddr     = Properties.Settings.Default.MainIPA;
+                m_ServerInfoA.PortNo     = 9090;
+                m_ServerInfoA.UserID     = m_userid;
+                m_ServerInfoA.Password   = m_password;
+                m_ServerInfoA.makePathXMLFiles();
 
-                m_PrimarySvr    = m_ServeInfoA;
-                m_SecondarySvr  = m_ServeInfoB; 
+                m_PrimarySvr    = m_ServerInfoA;
+                m_SecondarySvr  = m_ServerInfoB; 
             }
 
-            if ( m_ServeInfoB == null || bLoginFalg != true)
+            if ( m_ServerInfoB == null || bLoginFlag != true)
             {
-                m_ServeInfoB = new XMLServerInfo();
-                m_ServeInfoB.IpAddr     = Properties.Settings.Default.BackupIPA;
-                m_ServeInfoB.PortNo     = 9090;
-                m_ServeInfoB.UserID     = m_userid;
-                m_ServeInfoB.Password   = m_password;
-                m_ServeInfoB.makePathXMLFiles();
+                m_ServerInfoB = new XMLServerInfo();
+                m_ServerInfoB.IpAddr     = Properties.Settings.Default.BackupIPA;
+                m_ServerInfoB.PortNo     = 9090;
+                m_ServerInfoB.UserID     = m_userid;
+                m_ServerInfoB.Password   = m_password;
+                m_ServerInfoB.makePathXMLFiles();
 
-                m_PrimarySvr    = m_ServeInfoA;
-                m_SecondarySvr  = m_ServeInfoB; 
+                m_PrimarySvr    = m_ServerInfoA;
+                m_SecondarySvr  = m_ServerInfoB; 
             }
 
             // isLatest: below 0 means the server could not be reached, 0 means the list must be
@@ -323,11 +323,11 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
 
                         // The status thread enumerates unitInfoList, so it must be joined before
                         // createUnitList clears the list. It only runs while logged in.
-                        if(bLoginFalg == true)  updtThreadStop();
+                        if(bLoginFlag == true)  updtThreadStop();
                         createUnitList(resultDat.XmlData);
                         FillDGV();
                         setLogin(true);
-                       if(bLoginFalg == true)  updtThreadStart();
+                       if(bLoginFlag == true)  updtThreadStart();
                     }
 
                     // 使用中のサーバを入れ替える。
@@ -346,11 +346,11 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                     m_log.OutputLog("[MainForm]initializeUnitList "+m_PrimarySvr.IpAddr+": XML::"+resultDat.XmlData, LogLevel.INFO);
                     iResult = 0;
 
-                    if(bLoginFalg == true)  updtThreadStop();
+                    if(bLoginFlag == true)  updtThreadStop();
                     createUnitList(resultDat.XmlData);
                     FillDGV();
                     setLogin(true);
-                    if(bLoginFalg == true)  updtThreadStart();
+                    if(bLoginFlag == true)  updtThreadStart();
                 }
             }
             else
@@ -387,8 +387,8 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
  
                 if (strBackupIPA != "0.0.0.0")
                 {
-                    CUnitInfo CUnitinfo = new CUnitInfo(iUnitid, strUnitName, strMainIPA, strBackupIPA);
-                    unitInfoList.Add(CUnitinfo);
+                    CUnitInfo clsUnitInfo = new CUnitInfo(iUnitid, strUnitName, strMainIPA, strBackupIPA);
+                    unitInfoList.Add(clsUnitInfo);
                 }
              }
 
@@ -415,7 +415,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             setupform.ShowDialog();
 
             // ログインしていなければ、再度、ログイン画面を表示する。
-            if (bLoginFalg == false)
+            if (bLoginFlag == false)
             {
                 bLoginCancel = false;
 
@@ -449,7 +449,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                 // that, a refresh needs 2n+2 sleeps of 500 ms. With n = 10, the first pass runs at
                 // about 1 s and later passes about every 11 s, plus the time the update itself
                 // takes.
-                int iCunter = 2 * m_upStateInt;
+                int iCounter = 2 * m_upStateInt;
                 while (bStateProcEnd == false)
                 {
                     Thread.Sleep(500);  // 500msスリープ
@@ -460,9 +460,9 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                     }
 
                     // 指定された間隔でUnitの情報を更新する。
-                    if ( iCunter > 2 * m_upStateInt)
+                    if ( iCounter > 2 * m_upStateInt)
                     {
-                        iCunter = 0;
+                        iCounter = 0;
                         // The end flag is checked between units, so a stop waits at most one
                         // UpdateUnitState call or one 500 ms sleep.
                         foreach(CUnitInfo curInfo in unitInfoList)
@@ -476,12 +476,12 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                         }
 
                         // 更新完了すると、なぜかセルの背景色が素になるため、NULLを入れて強制的に戻す。
-                        BeginInvoke(new Action(() => unitStausGrid.CurrentCell = null));
+                        BeginInvoke(new Action(() => unitStatusGrid.CurrentCell = null));
                     }
                     else
                     {
                         // 500msごとにインクリメント
-                        iCunter++;
+                        iCounter++;
                     }
                 }
             }
@@ -497,7 +497,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         {
             m_log.OutputLog("[CALL]UpdateGridData", LogLevel.CALL);
 
-            foreach( DataGridViewRow curRow in unitStausGrid.Rows)
+            foreach( DataGridViewRow curRow in unitStatusGrid.Rows)
             {
                 // Rows are matched by the unit ID text in column 0, and only the first match is
                 // updated. Blank rows hold "", so they match no unit with a non-empty ID.
@@ -550,7 +550,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
 
                     curRow.Cells[3].Value = clsUnit.GetBackupState();
 
-                    switch(clsUnit.GetBackupErrStaet())
+                    switch(clsUnit.GetBackupErrState())
                     {
                         case -1:
                             curRow.Cells[3].ErrorText = " " + PELVENO.tools.GUI.ServerStatusMonitor.Properties.Message.msg_0001_string;
@@ -604,7 +604,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private void MainForm_Shown(object sender, EventArgs e)
         {
             // 初期状態でセルが選択されていた場合は、クリアを行う
-            unitStausGrid.CurrentCell = null;
+            unitStatusGrid.CurrentCell = null;
         }
 
         // 終了処理
@@ -619,21 +619,21 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         private void MainForm_Load(object sender, EventArgs e)
         {
             m_log.OutputLog("[CALL]MainForm_Load", LogLevel.CALL);
-            unitStausGrid.Dock                      = DockStyle.Fill; 
+            unitStatusGrid.Dock                      = DockStyle.Fill; 
             // This must be false before InitializeDGV adds its rows; otherwise the extra new-row
             // line would make Rows.Count 65.
-            unitStausGrid.AllowUserToAddRows        = false;
-            unitStausGrid.ReadOnly                  = true;
-            unitStausGrid.MultiSelect               = false;
-            unitStausGrid.AllowUserToDeleteRows     = false;
-            unitStausGrid.AutoSizeRowsMode          = DataGridViewAutoSizeRowsMode.AllCells;
-            unitStausGrid.SelectionMode             = DataGridViewSelectionMode.FullRowSelect;
+            unitStatusGrid.AllowUserToAddRows        = false;
+            unitStatusGrid.ReadOnly                  = true;
+            unitStatusGrid.MultiSelect               = false;
+            unitStatusGrid.AllowUserToDeleteRows     = false;
+            unitStatusGrid.AutoSizeRowsMode          = DataGridViewAutoSizeRowsMode.AllCells;
+            unitStatusGrid.SelectionMode             = DataGridViewSelectionMode.FullRowSelect;
 
-            // unitStausGrid初期化
+            // unitStatusGrid初期化
             InitializeDGV();
 
             // ログインしていなければ、ログイン画面を表示する。
-            if (bLoginFalg == false)
+            if (bLoginFlag == false)
             {
                 bLoginCancel = false;
 
@@ -655,7 +655,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                 m_upStateInt = int.Parse(Properties.Settings.Default.UpdateStateInterval);
 
                 // ログインしていなければ、ログイン画面を表示する。
-                if (bLoginFalg == false)
+                if (bLoginFlag == false)
                 {
                     bLoginCancel = false;
 
@@ -665,7 +665,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                 }
 
                 // ログインしていれば、テーブル更新処理を開始する。
-                if (bLoginFalg)
+                if (bLoginFlag)
                 {
                     // Start only when the login above, or an earlier one, has set the flag.
                     bStateProcEnd = false;
@@ -735,7 +735,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         public void setLogin(bool flag)
         {
             m_log.OutputLog("[CALL]setLogin", LogLevel.CALL);
-            bLoginFalg = flag;
+            bLoginFlag = flag;
         }
 
         // 選択対象のUnitを取得する。
@@ -746,22 +746,22 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
 
             // The row index is used directly as an index into unitInfoList. This works because
             // FillDGV writes the units in list order and sorting is disabled.
-            if(unitStausGrid.CurrentCell == null)
+            if(unitStatusGrid.CurrentCell == null)
             {
                 clsUnit = null;
                 return;
             }
 
             // まれに-1で飛んでくることがあるため、return;
-            if (unitStausGrid.CurrentCell.RowIndex == -1 || 
-                unitStausGrid.CurrentCell.RowIndex >= unitInfoList.Count)
+            if (unitStatusGrid.CurrentCell.RowIndex == -1 || 
+                unitStatusGrid.CurrentCell.RowIndex >= unitInfoList.Count)
             {
                 clsUnit = null;
                 return;
             }
 
             // 選択対象のUnitIdを取得する。
-            clsUnit = unitInfoList[unitStausGrid.CurrentCell.RowIndex];
+            clsUnit = unitInfoList[unitStatusGrid.CurrentCell.RowIndex];
         }
 
         // コンテキストメニュー->Switch overが押下された時
@@ -809,15 +809,15 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             try
             {
                 // CureentCellがNULLの場合は、何もしない。
-                if (unitStausGrid.CurrentCell == null)
+                if (unitStatusGrid.CurrentCell == null)
                 {
                     e.Cancel = true;
                     return;
                 }
 
                 // Rowindex == -1で飛んでくることがあるため、何もしない。
-                if (unitStausGrid.CurrentCell.RowIndex == -1 || 
-                    unitStausGrid.CurrentCell.RowIndex >= unitInfoList.Count)
+                if (unitStatusGrid.CurrentCell.RowIndex == -1 || 
+                    unitStatusGrid.CurrentCell.RowIndex >= unitInfoList.Count)
                 {
                     e.Cancel = true;
                     return;
@@ -864,7 +864,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             // thread or an enabled timer.
             updtThreadStop();
 
-            if ( bLoginFalg == false)
+            if ( bLoginFlag == false)
             {
                 bLoginCancel = false;
                 LoginForm loginform = new LoginForm();
@@ -909,14 +909,14 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             this.aboutToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.mainStatusStrip = new System.Windows.Forms.StatusStrip();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.unitStausGrid = new System.Windows.Forms.DataGridView();
+            this.unitStatusGrid = new System.Windows.Forms.DataGridView();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.switchOverToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.timerUpdateUnitList = new System.Windows.Forms.Timer(this.components);
             this.timerUpdateUnitState = new System.Windows.Forms.Timer(this.components);
             this.mainMenuStrip.SuspendLayout();
             this.panel1.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.unitStausGrid)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.unitStatusGrid)).BeginInit();
             this.contextMenuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -1019,21 +1019,21 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             this.panel1.AccessibleName = null;
             resources.ApplyResources(this.panel1, "panel1");
             this.panel1.BackgroundImage = null;
-            this.panel1.Controls.Add(this.unitStausGrid);
+            this.panel1.Controls.Add(this.unitStatusGrid);
             this.panel1.Font = null;
             this.panel1.Name = "panel1";
             // 
-            // unitStausGrid
+            // unitStatusGrid
             // 
-            this.unitStausGrid.AccessibleDescription = null;
-            this.unitStausGrid.AccessibleName = null;
-            resources.ApplyResources(this.unitStausGrid, "unitStausGrid");
-            this.unitStausGrid.BackgroundImage = null;
-            this.unitStausGrid.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            this.unitStausGrid.ContextMenuStrip = this.contextMenuStrip1;
-            this.unitStausGrid.Font = null;
-            this.unitStausGrid.Name = "unitStausGrid";
-            this.unitStausGrid.RowTemplate.Height = 21;
+            this.unitStatusGrid.AccessibleDescription = null;
+            this.unitStatusGrid.AccessibleName = null;
+            resources.ApplyResources(this.unitStatusGrid, "unitStatusGrid");
+            this.unitStatusGrid.BackgroundImage = null;
+            this.unitStatusGrid.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.unitStatusGrid.ContextMenuStrip = this.contextMenuStrip1;
+            this.unitStatusGrid.Font = null;
+            this.unitStatusGrid.Name = "unitStatusGrid";
+            this.unitStatusGrid.RowTemplate.Height = 21;
             // 
             // contextMenuStrip1
             // 
@@ -1086,7 +1086,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
             this.mainMenuStrip.ResumeLayout(false);
             this.mainMenuStrip.PerformLayout();
             this.panel1.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.unitStausGrid)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.unitStatusGrid)).EndInit();
             this.contextMenuStrip1.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();

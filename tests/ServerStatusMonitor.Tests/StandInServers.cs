@@ -114,7 +114,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor.Tests
 
         internal static DataGridView Grid(MainForm form)
         {
-            return ProgramTests.Find<DataGridView>(form, "unitStausGrid");
+            return ProgramTests.Find<DataGridView>(form, "unitStatusGrid");
         }
     }
 }
