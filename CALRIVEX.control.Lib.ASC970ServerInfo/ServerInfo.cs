@@ -120,7 +120,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 			String resStr = null;
 			RETCODE result = getRemoteFile(ref resStr, message, CLMESSAGE + ((Int32)INFOLIST.unit).ToString() + CLTAILMESSAGE, resmessage);
 			
-			if (result == 0)
+			if (result == RETCODE.success)
 			{
 				rdata.XmlData = resStr;
 			}
@@ -144,7 +144,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 			String resStr = null;
 			RETCODE result = getRemoteFile(ref resStr, message, "RM00001S", resmessage);
 
-			if (result == 0)
+			if (result == RETCODE.success)
 			{
 				rdata.XmlData = resStr;
 			}
@@ -164,7 +164,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 
 			Int32 mapListName;
 			// サーバの仕様を差異吸収するため
-			if (listname < 3)
+			if (listname < (Int32)INFOLIST.monitor)
 			{
 				mapListName = listname + 1;
 			}
@@ -217,7 +217,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 			String resStr = null;
 			RETCODE result = getRemoteFile(ref resStr, message, CLMESSAGE + mapListName.ToString() + CLTAILMESSAGE, resmessage);
 
-			if (result == 0)
+			if (result == RETCODE.success)
 			{
 				rdata.XmlData = resStr;
 			}
@@ -632,7 +632,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 						}
 
 						// This check runs even after formaterr, and when the P0000000 tag was
-						// missing tmplength is still 0. A P0000002 tag found here then overwrites
+						// missing tmplength is still 0. A P0000001 tag found here then overwrites
 						// resStr, but ret keeps the earlier error code.
 						if (tlvMessage.Substring(TYPESIZE * 2 + tmplength, TYPESIZE).Equals(PARAM2))
 						{

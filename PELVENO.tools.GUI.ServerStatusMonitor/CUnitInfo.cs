@@ -68,9 +68,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
 
         public string GetUnitId()
         {
-            string strVal = "";
-            strVal += this._unitId;
-            return strVal;
+            return this._unitId.ToString();
         }
 
         public string GetMainState()

@@ -294,18 +294,16 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
                     // 両方のサーバーにいずれにもアクセスできない場合エラーを返す
                     updtThreadStop();
 
-                    // The title_0001 string is shown as the caption and msg_0008 as the body.
                     // Stopping first also halts the list timer, so this box does not reappear on
                     // every tick.
-                    string strMessage = PELVENO.tools.GUI.ServerStatusMonitor.Properties.Message.title_0001_string;
-                    string strTitle   = PELVENO.tools.GUI.ServerStatusMonitor.Properties.Message.msg_0008_string;
-                    System.Windows.Forms.MessageBoxButtons oBbuttons = System.Windows.Forms.MessageBoxButtons.OK;
+                    string strTitle   = PELVENO.tools.GUI.ServerStatusMonitor.Properties.Message.title_0001_string;
+                    string strMessage = PELVENO.tools.GUI.ServerStatusMonitor.Properties.Message.msg_0008_string;
 
                     System.Windows.Forms.MessageBox.Show(
-                        (IWin32Window)this, 
-                        strTitle,
+                        this,
                         strMessage,
-                        oBbuttons,
+                        strTitle,
+                        System.Windows.Forms.MessageBoxButtons.OK,
                         System.Windows.Forms.MessageBoxIcon.Warning,
                         System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     return iCheckResult;
@@ -397,10 +395,7 @@ namespace PELVENO.tools.GUI.ServerStatusMonitor
         // ［バージョン情報]メニュー選択時
         private void aboutToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            Form form;
-
-            form = new AboutForm();        
-            form.ShowDialog();
+            new AboutForm().ShowDialog();
         }
 
         // ［基本設定]メニュー選択時
