@@ -262,7 +262,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
 				sw.Flush();
 
 				// 受信した情報をバッファから読み出します。
-				byte[] buffer = new byte[TYPESIZE];
+				byte[] buffer;
 				Int32 resCodeInt = 0;
 				//ファイル受信
 				try
